@@ -34,8 +34,7 @@ namespace FirmAccount.GrpcClient.Providers
         public async Task<AccountRenewListResponse> GetAccountRenewRecordsAsync(AccountRenewQueryRequest request)
         {
             // This calls the service's AccountRenewRecords method and returns the reply unchanged.
-            var response =  await _firmAccountProvider.AccountRenewRecordsAsync(request);
-            return response;
+            return await _firmAccountProvider.AccountRenewRecordsAsync(request);
 
         }
 
@@ -46,8 +45,7 @@ namespace FirmAccount.GrpcClient.Providers
 
         public async Task<FirmListResponse> GetListAsync(FirmListQueryRequest request)
         { 
-          var response = await _firmAccountProvider.GetListAsync(request);
-            return response;
+            return await _firmAccountProvider.GetListAsync(request);
         }
 
         public async Task ModifyAsync(ModifyFirmRequest request)
